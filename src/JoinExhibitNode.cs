@@ -44,6 +44,7 @@ namespace VVVV.Nodes
             for (Int32 i = 0; i < spreadMax; i++)
             {
            		var exhibit = new Exhibit();
+                exhibit.ID = i;
                 exhibit.Color = FColorIn[i];
                 exhibit.Words = FWordsIn[i];
                 exhibit.Transformation = FTransformIn[i];
