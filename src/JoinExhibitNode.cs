@@ -123,7 +123,7 @@ namespace VVVV.Nodes
             {
                 var morph = FMorph[i];
                 // The whole part of the switch picks the pair of inputs, and the fractional part
-                // (morph % 1) blends between them. For example, a switch of 1.25 blends input 1
+                // (morph - index1) blends between them. For example, a switch of 1.25 blends input 1
                 // and input 2, a quarter of the way toward input 2.
                 var index1 = (int)Math.Floor(morph);
                 var index2 = index1 + 1;
@@ -131,12 +131,12 @@ namespace VVVV.Nodes
                 // instead of going out of range.
                 var s1 = FInput[index1];
                 var s2 = FInput[index2];
-                FOutput[i] = Morph(s1[i], s2[i], morph % 1);
+                FOutput[i] = Morph(s1[i], s2[i], morph - index1);
             }
         }
         
         /// <summary>
-        /// This is called with a fraction in [0,1) when the switch is non-negative. A fraction of 0
+        /// This is called with a fraction in [0,1). A fraction of 0
         /// should yield a.
         /// </summary>
         protected abstract T Morph(T a, T b, double morph);
@@ -155,9 +155,9 @@ namespace VVVV.Nodes
             for (int i = 0; i < countRes; i++)
             {
                 // The modulo repeats the shorter string so that every result position has a source
-                // character in both strings.
-                var char1 = a[i % count1];
-                var char2 = b[i % count2];
+                // character in both strings; an empty string takes the other's character.
+                var char1 = count1 > 0 ? a[i % count1] : b[i % count2];
+                var char2 = count2 > 0 ? b[i % count2] : char1;
                 // Characters are blended by their numeric code and rounded. So mid-way values can
                 // be characters that appear in neither source.
                 var intRes = (int) Math.Round(VMath.Lerp(char1, char2, morph));

@@ -29,13 +29,13 @@ public class NodeTests
     [Fact]
     public void InputMorphStringsBlendsWordCountAndWords()
     {
-        Assert.Equal("m.Output = bb,cc\n", Host.Run("m = InputMorph (Strings)\nm.Switch = 0.5\nm.Input 1 = aa,cc\nm.Input 2 = cc"));
+        Assert.Equal("m.Output = bb,cc; bb,c\n", Host.Run("m = InputMorph (Strings)\nm.Switch = 0.5\nm.Input 1 = aa,cc\nm.Input 2 = cc; cc,"));
     }
 
     [Fact]
     public void InputMorphColorRepeatsInputsAndTakesANegativeSwitchAsTheLastInput()
     {
-        Assert.Equal("m.Output = 0.75,0,0.25,1; 0,0,1,1\n", Host.Run("m = InputMorph (Color)\nm.Switch = 0.25; -1\nm.Input 1 = 1,0,0,1\nm.Input 2 = 0,0,1,1"));
+        Assert.Equal("m.Output = 0.75,0,0.25,1; 0,0,1,1; 0.25,0,0.75,1\n", Host.Run("m = InputMorph (Color)\nm.Switch = 0.25; -1; -0.75\nm.Input 1 = 1,0,0,1\nm.Input 2 = 0,0,1,1"));
     }
 
     [Fact]
