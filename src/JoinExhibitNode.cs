@@ -161,11 +161,9 @@ namespace VVVV.Nodes
                 // Characters are blended by their numeric code and rounded. So mid-way values can
                 // be characters that appear in neither source.
                 var intRes = (int) Math.Round(VMath.Lerp(char1, char2, morph));
-                var charA = (char) intRes;
-                charRes[i] = charA;
+                charRes[i] = (char) intRes;
             }
-            var s = new String(charRes);
-            return s;
+            return new String(charRes);
         }
 
         public static ISpread<String> Morph(ISpread<String> a, ISpread<String> b, double morph)
@@ -180,11 +178,7 @@ namespace VVVV.Nodes
             
             for (int i = 0; i < countRes; i++)
             {
-                var str1 = a[i];
-                var str2 = b[i];
-
-                var str = Morph(str1, str2,morph);
-                res.Add(str);
+                res.Add(Morph(a[i], b[i], morph));
             }
             return res;
         }
