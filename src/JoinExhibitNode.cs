@@ -129,9 +129,7 @@ namespace VVVV.Nodes
                 var index2 = index1 + 1;
                 // Spread indexing wraps around, so the highest input blends back toward input 0
                 // instead of going out of range.
-                var s1 = FInput[index1];
-                var s2 = FInput[index2];
-                FOutput[i] = Morph(s1[i], s2[i], morph - index1);
+                FOutput[i] = Morph(FInput[index1][i], FInput[index2][i], morph - index1);
             }
         }
         
